@@ -13,18 +13,18 @@ namespace BeldaLin{
 			if(mag > 0.0000001f){ return new Vector3(vect.x/mag, 0, vect.z/mag); }
 			else{ return new Vector3(0, 0, 0); }
 		}
-		public static void SetAsUnitDirRad(this Vector2 vect, float rad_angle){ vect = new Vector2(Mathf.Cos(rad_angle), Mathf.Sin(rad_angle)); }
-		public static void SetAsUnitDirDeg(this Vector2 vect, float deg_angle){ vect = new Vector2(Mathf.Cos(deg_angle*Mathf.Deg2Rad), Mathf.Sin(deg_angle*Mathf.Deg2Rad)); }
-		public static void FlipX(this Vector3 t){ t = new Vector3(-t.x, t.y, t.z); }
-		public static void FlipY(this Vector3 t){ t = new Vector3(t.x, -t.y, t.z); }
-		public static void FlipZ(this Vector3 t){ t = new Vector3(t.x, t.y, -t.z); }
-		public static void MultiplyX(this Vector3 t, float multi){ t = new Vector3(multi*t.x, t.y, t.z); }
-		public static void MultiplyX(this Vector2 t, float multi){ t = new Vector3(multi*t.x, t.y); }
-		public static void MultiplyY(this Vector3 t, float multi){ t = new Vector3(t.x, multi*t.y, t.z); }
-		public static void MultiplyZ(this Vector3 t, float multi){ t = new Vector3(t.x, t.y, multi*t.z); }
-		public static void AddX(this Vector3 t, float increase){ t = new Vector3(t.x+increase, t.y, t.z); }
-		public static void AddY(this Vector3 t, float increase){ t = new Vector3(t.x, t.y+increase, t.z); }
-		public static void AddZ(this Vector3 t, float increase){ t = new Vector3(t.x, t.y, t.z+increase); }
+		public static void SetAsUnitDirRad(this ref Vector2 vect, float rad_angle){ vect = new Vector2(Mathf.Cos(rad_angle), Mathf.Sin(rad_angle)); }
+		public static void SetAsUnitDirDeg(this ref Vector2 vect, float deg_angle){ vect = new Vector2(Mathf.Cos(deg_angle*Mathf.Deg2Rad), Mathf.Sin(deg_angle*Mathf.Deg2Rad)); }
+		public static void FlipX(this ref Vector3 t){ t = new Vector3(-t.x, t.y, t.z); }
+		public static void FlipY(this ref Vector3 t){ t = new Vector3(t.x, -t.y, t.z); }
+		public static void FlipZ(this ref Vector3 t){ t = new Vector3(t.x, t.y, -t.z); }
+		public static void MultiplyX(this ref Vector3 t, float multi){ t = new Vector3(multi*t.x, t.y, t.z); }
+		public static void MultiplyX(this ref Vector2 t, float multi){ t = new Vector3(multi*t.x, t.y); }
+		public static void MultiplyY(this ref Vector3 t, float multi){ t = new Vector3(t.x, multi*t.y, t.z); }
+		public static void MultiplyZ(this ref Vector3 t, float multi){ t = new Vector3(t.x, t.y, multi*t.z); }
+		public static void AddX(this ref Vector3 t, float increase){ t = new Vector3(t.x+increase, t.y, t.z); }
+		public static void AddY(this ref Vector3 t, float increase){ t = new Vector3(t.x, t.y+increase, t.z); }
+		public static void AddZ(this ref Vector3 t, float increase){ t = new Vector3(t.x, t.y, t.z+increase); }
 		
 		//The Transform class
 		public static void SetPositionX(this Transform t, float newX){ t.position = new Vector3(newX, t.position.y, t.position.z); }
