@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	/// <summary>
-	/// A 2D body. The host moves it; here it reports velocities and sums the forces it is given.
+	/// A 2D body. Nothing moves it here; it reports velocities and sums the forces it is given.
 	/// </summary>
 	public class Rigidbody2D : Component
 	{
