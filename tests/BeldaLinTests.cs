@@ -110,6 +110,9 @@ namespace Tests
 
 			Assert.Equal(new[] { colA, colB }, root.GetComponentsInChildrenWithTag<Collider>("Wheel"));
 			Assert.Equal(new List<Collider> { colRoot, colA, colC, colB }, MiscExtensions.GetComponentsInChildren<Collider>(root));
+			// Objects without the component add nothing: a and b are tagged but have no Animation, root has no Renderer.
+			Assert.Empty(root.GetComponentsInChildrenWithTag<Animation>("Wheel"));
+			Assert.Equal(new List<Renderer> { rendA, rendC }, MiscExtensions.GetComponentsInChildren<Renderer>(root));
 
 			Assert.Same(rigidA, c.GetComponentInParents<Rigidbody>());
 			Assert.Null(b.GetComponentInParents<Animation>());

@@ -72,13 +72,14 @@ namespace BeldaLin{
 		/// </summary>
 		public static T[] GetComponentsInChildrenWithTag<T>(this GameObject gameObject, string tag) where T: Component{
 			List<T> list = new List<T>();
-			if(gameObject.CompareTag(tag)){ list.Add(gameObject.GetComponent<T>()); }
+			if(gameObject.CompareTag(tag)){ T comp = gameObject.GetComponent<T>(); if(comp != null){ list.Add(comp); } }
 			foreach(Transform child in gameObject.transform){ list.AddRange(child.gameObject.GetComponentsInChildrenWithTag<T>(tag)); }
 			return list.ToArray();
 		}
 		public static List<T> GetComponentsInChildren<T>(this GameObject gameObject) where T: Component{
 			List<T> list = new List<T>();
-			list.Add(gameObject.GetComponent<T>());
+			T comp = gameObject.GetComponent<T>();
+			if(comp != null){ list.Add(comp); }
 			foreach(Transform child in gameObject.transform){ list.AddRange(child.gameObject.GetComponentsInChildren<T>()); }
 			return list;
 		}
