@@ -393,10 +393,10 @@ namespace MiscMath
 			Vector3 z_base_v = new Vector3(0.0f, 0.0f, 0.0f);
 
 			Original.GetBasisVectors(ref x_base_v, ref y_base_v, ref z_base_v);
-			SetOrientation(new Vector3(x_base_v.x, y_base_v.x, z_base_v.x), new Vector3(x_base_v.y, y_base_v.y, z_base_v.y), new Vector3(x_base_v.z, y_base_v.z, z_base_v.z));
 			// The position is converted as a vector, not as a point, because the offset itself
-			// must not be subtracted here.
+			// must not be subtracted here. It is read before the axes change, as Original may be this frame.
 			Vector3 temp = Original.VectorFromGlobalToLocal(Original.GetPosition());
+			SetOrientation(new Vector3(x_base_v.x, y_base_v.x, z_base_v.x), new Vector3(x_base_v.y, y_base_v.y, z_base_v.y), new Vector3(x_base_v.z, y_base_v.z, z_base_v.z));
 			SetPosition(new Vector3(-temp.x, -temp.y, -temp.z));
 		}
 
