@@ -609,8 +609,9 @@ namespace SyleVo
                     }
                     else
                     {
-                        // Brake and rolling resistance always oppose the current spin direction.
-                        NegBrake *= -1.0f * Mathf.Sign(St.AngVel);
+                        // Brake and rolling resistance always oppose the current spin direction,
+                        // or the drive when the wheel is at rest.
+                        NegBrake *= -1.0f * Mathf.Sign((St.AngVel != 0.0f) ? St.AngVel : PushBrake);
                         M_AngVel = (NegBrake + PushBrake) / (TotalMOI);
 
                         float NewAngVel = St.AngVel + M_AngVel * SubStep;
