@@ -686,7 +686,7 @@ namespace SyleVo
 
                 if (HitInfo.collider != null)
                 {
-                    Rigidbody2D hitsRigid = HitInfo.collider.GetComponent<Rigidbody2D>();
+                    Rigidbody2D hitsRigid = HitInfo.rigidbody;
                     if (hitsRigid != null)
                     {
                         // An equal and opposite force goes to a dynamic ground body.

@@ -69,11 +69,17 @@ namespace UnityEngine
 		public float distance;
 
 		/// <summary>
-		/// The Rigidbody2D on the collider's object, or null.
+		/// The Rigidbody2D on the collider's object or on its nearest parent that has one, or null.
 		/// </summary>
 		public Rigidbody2D rigidbody
 		{
-			get { return (collider != null) ? collider.GetComponent<Rigidbody2D>() : null; }
+			get
+			{
+				for (Transform t = (collider != null) ? collider.transform : null; t != null; t = t.parent)
+					if (t.GetComponent<Rigidbody2D>() != null)
+						return t.GetComponent<Rigidbody2D>();
+				return null;
+			}
 		}
 	}
 
