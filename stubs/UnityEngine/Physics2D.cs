@@ -76,8 +76,11 @@ namespace UnityEngine
 			get
 			{
 				for (Transform t = (collider != null) ? collider.transform : null; t != null; t = t.parent)
-					if (t.GetComponent<Rigidbody2D>() != null)
-						return t.GetComponent<Rigidbody2D>();
+				{
+					Rigidbody2D body = t.GetComponent<Rigidbody2D>();
+					if (body != null)
+						return body;
+				}
 				return null;
 			}
 		}
