@@ -671,7 +671,7 @@ namespace SyleVo
 
             if (St.IsInContact)
             {
-                St.LocalForce = PatchForce / (float)NrOfSubsteps;
+                St.LocalForce = PatchForce / NrOfSubsteps;
 
                 if (BodysRigid)
                 {

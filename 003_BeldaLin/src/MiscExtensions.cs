@@ -19,7 +19,7 @@ namespace BeldaLin{
 		public static void FlipY(this ref Vector3 t){ t = new Vector3(t.x, -t.y, t.z); }
 		public static void FlipZ(this ref Vector3 t){ t = new Vector3(t.x, t.y, -t.z); }
 		public static void MultiplyX(this ref Vector3 t, float multi){ t = new Vector3(multi*t.x, t.y, t.z); }
-		public static void MultiplyX(this ref Vector2 t, float multi){ t = new Vector3(multi*t.x, t.y); }
+		public static void MultiplyX(this ref Vector2 t, float multi){ t = new Vector2(multi*t.x, t.y); }
 		public static void MultiplyY(this ref Vector3 t, float multi){ t = new Vector3(t.x, multi*t.y, t.z); }
 		public static void MultiplyZ(this ref Vector3 t, float multi){ t = new Vector3(t.x, t.y, multi*t.z); }
 		public static void AddX(this ref Vector3 t, float increase){ t = new Vector3(t.x+increase, t.y, t.z); }

@@ -4,8 +4,8 @@ namespace BeldaLin{
 	[System.Serializable]
 	public class PerlinLinearApplicator{
 		
-		private Vector2 startPos = new Vector3(0, 0);
-		private Vector2 startVel = new Vector3(1, 0);
+		private Vector2 startPos = new Vector2(0, 0);
+		private Vector2 startVel = new Vector2(1, 0);
 		private float startDir = 0.0f;
 		public float dT = 0.000001f; 
 		private Vector2 curPos;

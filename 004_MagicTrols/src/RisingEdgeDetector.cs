@@ -43,7 +43,7 @@ namespace MagicTrols
                 }
             }
             LastInput = temp_input;
-            return (int)CurrentValue;
+            return CurrentValue;
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace MagicTrols
 
         public int ReturnValueOnlyI()
         {
-            return (int)CurrentValue;
+            return CurrentValue;
         }
 
         public bool ReturnValueOnlyB()
