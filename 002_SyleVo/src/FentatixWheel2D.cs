@@ -643,7 +643,7 @@ namespace SyleVo
                 }
 
                 // RadialAngle is kept within 0..360 degrees.
-                St.RadialAngle += SubStep * St.AngVel * 180.0f / Mathf.PI;
+                St.RadialAngle += SubStep * St.AngVel * VtConstants.RAD_TO_DEG;
 
                 if (St.RadialAngle > 360.0f)
                     St.RadialAngle -= 360.0f;
