@@ -91,14 +91,10 @@ namespace MiscMath
 		/// <param name="heading">Heading [deg].</param>
 		public void SetHeading(float heading)
 		{
-			float old_heading;
-
-			old_heading = GetHeading();
-
 			// The rotation is about the global Y axis and is applied before the existing
 			// orientation, so the whole frame turns about vertical. Only the heading changes;
 			// pitch and roll are kept.
-			RotateMatrixDeg(VtConstants.Y_AXIS, MathFnc.GetDifferenceOfTwoValues(VtUnits.Deg, old_heading, heading));
+			RotateMatrixDeg(VtConstants.Y_AXIS, MathFnc.GetDifferenceOfTwoValues(VtUnits.Deg, GetHeading(), heading));
 		}
 
 
@@ -259,10 +255,7 @@ namespace MiscMath
 		/// <param name="shift">Shift coordinate system moves according to over.</param>
 		public void MoveLocal(Vector3 shift)
 		{
-			Vector3 shift_transformed;
-
-			shift_transformed = VectorFromLocalToGlobal(shift);
-			m_offset += shift_transformed;
+			m_offset += VectorFromLocalToGlobal(shift);
 		}
 
 
@@ -282,10 +275,7 @@ namespace MiscMath
 		/// <param name="shift">Translate local.</param>
 		public void TranslateLocal(Vector3 shift)
 		{
-			Vector3 shift_transformed;
-
-			shift_transformed = VectorFromLocalToGlobal(shift);
-			m_offset += shift_transformed;
+			m_offset += VectorFromLocalToGlobal(shift);
 		}
 
 
@@ -567,9 +557,7 @@ namespace MiscMath
 		public Vector3 VectorFromLocalToGlobal(Vector3 local_vector)
 		{
 			// No offset is added because directions and displacements are not moved by the origin.
-			Vector3 global_vector = MultiplyMatrixByVector(m_base_x, m_base_y, m_base_z, local_vector);
-
-			return global_vector;
+			return MultiplyMatrixByVector(m_base_x, m_base_y, m_base_z, local_vector);
 		}
 
 
@@ -579,12 +567,10 @@ namespace MiscMath
 		/// <param name="global_point">Global_point.</param>
 		public Vector3 PointFromGlobalToLocal(Vector3 global_point)
 		{
-			Vector3 tmp = global_point - m_offset;
+			Vector3 relative_point = global_point - m_offset;
 			// Each local coordinate is the projection onto one axis. This equals R^T*(p - offset),
 			// which is correct only for orthonormal axes.
-			Vector3 local_point = new Vector3(Vector3.Dot(m_base_x, tmp), Vector3.Dot(m_base_y, tmp), Vector3.Dot(m_base_z, tmp));
-
-			return local_point;
+			return new Vector3(Vector3.Dot(m_base_x, relative_point), Vector3.Dot(m_base_y, relative_point), Vector3.Dot(m_base_z, relative_point));
 		}
 
 
@@ -595,9 +581,7 @@ namespace MiscMath
 		/// <returns>Vector in local coordinate system.</returns>
 		public Vector3 VectorFromGlobalToLocal(Vector3 global_vector)
 		{
-			Vector3 local_vector = new Vector3(Vector3.Dot(m_base_x, global_vector), Vector3.Dot(m_base_y, global_vector), Vector3.Dot(m_base_z, global_vector));
-
-			return local_vector;
+			return new Vector3(Vector3.Dot(m_base_x, global_vector), Vector3.Dot(m_base_y, global_vector), Vector3.Dot(m_base_z, global_vector));
 		}
 
 
@@ -606,10 +590,8 @@ namespace MiscMath
 		/// </summary>
 		public FentatixCS CSFromLocalToGlobal(FentatixCS local_cs)
 		{
-			FentatixCS global_cs = new FentatixCS(VectorFromLocalToGlobal(local_cs.Get_X_BasisVector()), VectorFromLocalToGlobal(local_cs.Get_Y_BasisVector()), VectorFromLocalToGlobal(local_cs.Get_Z_BasisVector()),
+			return new FentatixCS(VectorFromLocalToGlobal(local_cs.Get_X_BasisVector()), VectorFromLocalToGlobal(local_cs.Get_Y_BasisVector()), VectorFromLocalToGlobal(local_cs.Get_Z_BasisVector()),
 			PointFromLocalToGlobal(local_cs.GetPosition()));
-
-			return global_cs;
 		}
 
 
@@ -620,10 +602,8 @@ namespace MiscMath
 		{
 			// Using the transpose makes this the inverse of CSFromLocalToGlobal for an orthonormal
 			// frame.
-			FentatixCS local_cs = new FentatixCS(VectorFromGlobalToLocal(global_cs.Get_X_BasisVector()), VectorFromGlobalToLocal(global_cs.Get_Y_BasisVector()), VectorFromGlobalToLocal(global_cs.Get_Z_BasisVector()),
+			return new FentatixCS(VectorFromGlobalToLocal(global_cs.Get_X_BasisVector()), VectorFromGlobalToLocal(global_cs.Get_Y_BasisVector()), VectorFromGlobalToLocal(global_cs.Get_Z_BasisVector()),
 			PointFromGlobalToLocal(global_cs.GetPosition()));
-
-			return local_cs;
 		}
 
 

@@ -324,9 +324,7 @@ namespace MiscMath
 		/// <returns>Vector in global coordinate system.</returns>
 		public Vector2 VectorFromLocalToGlobal(Vector2 local_vector)
 		{
-			Vector2 global_vector = MultiplyMatrixByVector(m_base_x, m_base_y, local_vector);
-
-			return global_vector;
+			return MultiplyMatrixByVector(m_base_x, m_base_y, local_vector);
 		}
 
 
@@ -337,11 +335,9 @@ namespace MiscMath
 		/// <returns>Point in the local coordinate system.</returns>
 		public Vector2 PointFromGlobalToLocal(Vector2 global_point)
 		{
-			Vector2 tmp = global_point - m_offset;
+			Vector2 relative_point = global_point - m_offset;
 			// This is R^T*(p - offset), which is exact only for orthonormal axes.
-			Vector2 local_point = new Vector2(Vector2.Dot(m_base_x, tmp), Vector2.Dot(m_base_y, tmp));
-
-			return local_point;
+			return new Vector2(Vector2.Dot(m_base_x, relative_point), Vector2.Dot(m_base_y, relative_point));
 		}
 
 
@@ -352,9 +348,7 @@ namespace MiscMath
 		/// <returns>Local_vector.</returns>
 		public Vector2 VectorFromGlobalToLocal(Vector2 global_vector)
 		{
-			Vector2 local_vector = new Vector2(Vector2.Dot(m_base_x, global_vector), Vector2.Dot(m_base_y, global_vector));
-
-			return local_vector;
+			return new Vector2(Vector2.Dot(m_base_x, global_vector), Vector2.Dot(m_base_y, global_vector));
 		}
 
 
