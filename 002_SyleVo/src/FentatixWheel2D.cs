@@ -328,9 +328,7 @@ namespace SyleVo
 
                 float denom = 1.0f - Mathf.Pow(start_point, 2);
 
-                float frac = nom / denom;
-
-                return frac;
+                return nom / denom;
             }
             else
                 return 1.0f;
@@ -422,8 +420,8 @@ namespace SyleVo
             UpdateAdhesion();
 
             // Linear forces
-            float fx = 0.0f, fy = 0.0f, long_const, lat_const;
-            float wheelslip, lat_acc, long_spd;
+            float fx = 0.0f, fy = 0.0f, long_const;
+            float wheelslip, long_spd;
 
             Vector2 Patch2BodyV = new Vector2(0, 0);
 
@@ -439,8 +437,6 @@ namespace SyleVo
                 {
                     St.SpeedVect = Vector2.zero;
                 }
-                
-                Vector2 SpeedVect = St.SpeedVect;
 
                 Vector2 speed_perp = new Vector2(0.0f, 0.0f);
 
@@ -451,7 +447,7 @@ namespace SyleVo
 
                 // The contact speed is taken relative to the ground body so the wheel grips moving
                 // platforms.
-                speed_perp = SpeedVect - speed_perp;
+                speed_perp = St.SpeedVect - speed_perp;
 
                 LocalForceCS.SetPosition(HitInfo.point);
                 LocalForceCS.SetOrientationY(HitInfo.normal);
@@ -482,7 +478,6 @@ namespace SyleVo
             }
 
             // the test tracking variables
-            lat_acc = 0.0f; lat_const = 0.0f;
             wheelslip = 0.0f; long_spd = 0.0f; long_const = 0.0f;
 
             Vector2 PatchForce = new Vector2(0.0f, 0.0f);

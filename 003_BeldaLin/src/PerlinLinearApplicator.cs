@@ -51,8 +51,7 @@ namespace BeldaLin{
 			else if(curPos.x > BoxMax){ curPos.x = 2*BoxMax - curPos.x; curVel.x *= -1; }
 			if(curPos.y < BoxMin){ curPos.y = BoxMin + (BoxMin - curPos.y); curVel.y *= -1; }
 			else if(curPos.y > BoxMax){ curPos.y = 2*BoxMax - curPos.y; curVel.y *= -1; }
-			float value = Mathf.PerlinNoise(curPos.x, curPos.y);
-			return value;
+			return Mathf.PerlinNoise(curPos.x, curPos.y);
 		}
 		/// <summary>
 		/// Same walk as above, but with a caller-given step in place of dT.
@@ -63,8 +62,7 @@ namespace BeldaLin{
 			else if(curPos.x > BoxMax){ curPos.x = 2*BoxMax - curPos.x; curVel.x *= -1; }
 			if(curPos.y < BoxMin){ curPos.y = BoxMin + (BoxMin - curPos.y); curVel.y *= -1; }
 			else if(curPos.y > BoxMax){ curPos.y = 2*BoxMax - curPos.y; curVel.y *= -1; }
-			float value = Mathf.PerlinNoise(curPos.x, curPos.y);
-			return value;
+			return Mathf.PerlinNoise(curPos.x, curPos.y);
 		}
 		/// <summary>
 		/// Restarts the walk from the stored start state; the box and dT are kept.

@@ -121,8 +121,7 @@ namespace MagicTrols
             float forceStiff = (diff_x * Stiffness);
             float forceDamp = (-state.v * Damping);
             // Weight must not be zero, or the acceleration becomes infinite or NaN.
-            float acceleration = (forceStiff + forceDamp + ExtraForce) / Weight;
-            return acceleration;
+            return (forceStiff + forceDamp + ExtraForce) / Weight;
         }
         private TDerivative evaluate(TState initial)
         {

@@ -74,8 +74,7 @@ namespace MagicTrols
                 }
             }
             LastInput = temp_input;
-            bool return_value = (CurrentValue != 0); //convert from integer to boolean
-            return return_value;
+            return (CurrentValue != 0); //convert from integer to boolean
         }
 
         public int ReturnValueOnlyI()
@@ -85,8 +84,7 @@ namespace MagicTrols
 
         public bool ReturnValueOnlyB()
         {
-            bool return_value = (CurrentValue != 0);
-            return return_value;
+            return (CurrentValue != 0);
         }
 
         public void ResetState()
