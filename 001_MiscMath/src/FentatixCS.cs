@@ -385,9 +385,9 @@ namespace MiscMath
 			Original.GetBasisVectors(ref x_base_v, ref y_base_v, ref z_base_v);
 			// The position is converted as a vector, not as a point, because the offset itself
 			// must not be subtracted here. It is read before the axes change, as Original may be this frame.
-			Vector3 temp = Original.VectorFromGlobalToLocal(Original.GetPosition());
+			Vector3 local_offset = Original.VectorFromGlobalToLocal(Original.GetPosition());
 			SetOrientation(new Vector3(x_base_v.x, y_base_v.x, z_base_v.x), new Vector3(x_base_v.y, y_base_v.y, z_base_v.y), new Vector3(x_base_v.z, y_base_v.z, z_base_v.z));
-			SetPosition(new Vector3(-temp.x, -temp.y, -temp.z));
+			SetPosition(new Vector3(-local_offset.x, -local_offset.y, -local_offset.z));
 		}
 
 
@@ -811,7 +811,7 @@ namespace MiscMath
 				FentatixCS rot_matrix_cs;
 				float sin;
 				float cos;
-				float ticos;
+				float one_minus_cos;
 
 				// The direction is normalized again, despite the summary. A zero-length direction
 				// still gives a zero vector here.
@@ -819,14 +819,14 @@ namespace MiscMath
 				rot_matrix_cs = new FentatixCS();
 				sin = Mathf.Sin(rad_angle);
 				cos = Mathf.Cos(rad_angle);
-				ticos = 1.0f - cos;
+				one_minus_cos = 1.0f - cos;
 
 				// This is the Rodrigues axis-angle matrix with its columns passed in order, so
 				// positive angles turn counterclockwise when viewed from the tip of the direction.
 				// It matches RotateMatrixRad for the unit axes.
-				rot_matrix_cs.SetOrientation(new Vector3((ticos * normalized_dir.x * normalized_dir.x) + cos, (ticos * normalized_dir.x * normalized_dir.y) + (sin * normalized_dir.z), (ticos * normalized_dir.x * normalized_dir.z) - (sin * normalized_dir.y)),
-				new Vector3((ticos * normalized_dir.y * normalized_dir.x) - (sin * normalized_dir.z), (ticos * normalized_dir.y * normalized_dir.y) + cos, (ticos * normalized_dir.y * normalized_dir.z) + (sin * normalized_dir.x)),
-				new Vector3((ticos * normalized_dir.z * normalized_dir.x) + (sin * normalized_dir.y), (ticos * normalized_dir.z * normalized_dir.y) - (sin * normalized_dir.x), (ticos * normalized_dir.z * normalized_dir.z) + cos));
+				rot_matrix_cs.SetOrientation(new Vector3((one_minus_cos * normalized_dir.x * normalized_dir.x) + cos, (one_minus_cos * normalized_dir.x * normalized_dir.y) + (sin * normalized_dir.z), (one_minus_cos * normalized_dir.x * normalized_dir.z) - (sin * normalized_dir.y)),
+				new Vector3((one_minus_cos * normalized_dir.y * normalized_dir.x) - (sin * normalized_dir.z), (one_minus_cos * normalized_dir.y * normalized_dir.y) + cos, (one_minus_cos * normalized_dir.y * normalized_dir.z) + (sin * normalized_dir.x)),
+				new Vector3((one_minus_cos * normalized_dir.z * normalized_dir.x) + (sin * normalized_dir.y), (one_minus_cos * normalized_dir.z * normalized_dir.y) - (sin * normalized_dir.x), (one_minus_cos * normalized_dir.z * normalized_dir.z) + cos));
 
 				// The origin's offset from the pivot is rotated before AddCS. At this point
 				// rot_matrix_cs still sits at the origin, so only the rotation is applied.
@@ -867,17 +867,17 @@ namespace MiscMath
 				FentatixCS rot_matrix_cs;
 				float sin;
 				float cos;
-				float ticos;
+				float one_minus_cos;
 
 				normalized_dir = unit_dir.normalized;
 				rot_matrix_cs = new FentatixCS();
 				sin = Mathf.Sin(rad_angle);
 				cos = Mathf.Cos(rad_angle);
-				ticos = 1.0f - cos;
+				one_minus_cos = 1.0f - cos;
 
-				rot_matrix_cs.SetOrientation(new Vector3((ticos * normalized_dir.x * normalized_dir.x) + cos, (ticos * normalized_dir.x * normalized_dir.y) + (sin * normalized_dir.z), (ticos * normalized_dir.x * normalized_dir.z) - (sin * normalized_dir.y)),
-				new Vector3((ticos * normalized_dir.y * normalized_dir.x) - (sin * normalized_dir.z), (ticos * normalized_dir.y * normalized_dir.y) + cos, (ticos * normalized_dir.y * normalized_dir.z) + (sin * normalized_dir.x)),
-				new Vector3((ticos * normalized_dir.z * normalized_dir.x) + (sin * normalized_dir.y), (ticos * normalized_dir.z * normalized_dir.y) - (sin * normalized_dir.x), (ticos * normalized_dir.z * normalized_dir.z) + cos));
+				rot_matrix_cs.SetOrientation(new Vector3((one_minus_cos * normalized_dir.x * normalized_dir.x) + cos, (one_minus_cos * normalized_dir.x * normalized_dir.y) + (sin * normalized_dir.z), (one_minus_cos * normalized_dir.x * normalized_dir.z) - (sin * normalized_dir.y)),
+				new Vector3((one_minus_cos * normalized_dir.y * normalized_dir.x) - (sin * normalized_dir.z), (one_minus_cos * normalized_dir.y * normalized_dir.y) + cos, (one_minus_cos * normalized_dir.y * normalized_dir.z) + (sin * normalized_dir.x)),
+				new Vector3((one_minus_cos * normalized_dir.z * normalized_dir.x) + (sin * normalized_dir.y), (one_minus_cos * normalized_dir.z * normalized_dir.y) - (sin * normalized_dir.x), (one_minus_cos * normalized_dir.z * normalized_dir.z) + cos));
 
 				// Here the pivot and direction are in local coordinates. Since rot_matrix_cs is at
 				// the origin, point_g is R*point, and point - R*point is the local shift that
@@ -919,17 +919,17 @@ namespace MiscMath
 				FentatixCS rot_matrix_cs;
 				float sin;
 				float cos;
-				float ticos;
+				float one_minus_cos;
 
 				normalized_dir = unit_dir.normalized;
 				rot_matrix_cs = new FentatixCS();
 				sin = Mathf.Sin(rad_angle);
 				cos = Mathf.Cos(rad_angle);
-				ticos = 1.0f - cos;
+				one_minus_cos = 1.0f - cos;
 
-				rot_matrix_cs.SetOrientation(new Vector3((ticos * normalized_dir.x * normalized_dir.x) + cos, (ticos * normalized_dir.x * normalized_dir.y) + (sin * normalized_dir.z), (ticos * normalized_dir.x * normalized_dir.z) - (sin * normalized_dir.y)),
-				new Vector3((ticos * normalized_dir.y * normalized_dir.x) - (sin * normalized_dir.z), (ticos * normalized_dir.y * normalized_dir.y) + cos, (ticos * normalized_dir.y * normalized_dir.z) + (sin * normalized_dir.x)),
-				new Vector3((ticos * normalized_dir.z * normalized_dir.x) + (sin * normalized_dir.y), (ticos * normalized_dir.z * normalized_dir.y) - (sin * normalized_dir.x), (ticos * normalized_dir.z * normalized_dir.z) + cos));
+				rot_matrix_cs.SetOrientation(new Vector3((one_minus_cos * normalized_dir.x * normalized_dir.x) + cos, (one_minus_cos * normalized_dir.x * normalized_dir.y) + (sin * normalized_dir.z), (one_minus_cos * normalized_dir.x * normalized_dir.z) - (sin * normalized_dir.y)),
+				new Vector3((one_minus_cos * normalized_dir.y * normalized_dir.x) - (sin * normalized_dir.z), (one_minus_cos * normalized_dir.y * normalized_dir.y) + cos, (one_minus_cos * normalized_dir.y * normalized_dir.z) + (sin * normalized_dir.x)),
+				new Vector3((one_minus_cos * normalized_dir.z * normalized_dir.x) + (sin * normalized_dir.y), (one_minus_cos * normalized_dir.z * normalized_dir.y) - (sin * normalized_dir.x), (one_minus_cos * normalized_dir.z * normalized_dir.z) + cos));
 
 				// AddCS adds this frame's rotated offset to the offset of rot_matrix_cs. Zeroing
 				// this offset and giving rot_matrix_cs the current offset keeps the position
@@ -966,17 +966,17 @@ namespace MiscMath
 				FentatixCS rot_matrix_cs;
 				float sin;
 				float cos;
-				float ticos;
+				float one_minus_cos;
 
 				normalized_dir = unit_dir.normalized;
 				rot_matrix_cs = new FentatixCS();
 				sin = Mathf.Sin(rad_angle);
 				cos = Mathf.Cos(rad_angle);
-				ticos = 1.0f - cos;
+				one_minus_cos = 1.0f - cos;
 
-				rot_matrix_cs.SetOrientation(new Vector3((ticos * normalized_dir.x * normalized_dir.x) + cos, (ticos * normalized_dir.x * normalized_dir.y) + (sin * normalized_dir.z), (ticos * normalized_dir.x * normalized_dir.z) - (sin * normalized_dir.y)),
-				new Vector3((ticos * normalized_dir.y * normalized_dir.x) - (sin * normalized_dir.z), (ticos * normalized_dir.y * normalized_dir.y) + cos, (ticos * normalized_dir.y * normalized_dir.z) + (sin * normalized_dir.x)),
-				new Vector3((ticos * normalized_dir.z * normalized_dir.x) + (sin * normalized_dir.y), (ticos * normalized_dir.z * normalized_dir.y) - (sin * normalized_dir.x), (ticos * normalized_dir.z * normalized_dir.z) + cos));
+				rot_matrix_cs.SetOrientation(new Vector3((one_minus_cos * normalized_dir.x * normalized_dir.x) + cos, (one_minus_cos * normalized_dir.x * normalized_dir.y) + (sin * normalized_dir.z), (one_minus_cos * normalized_dir.x * normalized_dir.z) - (sin * normalized_dir.y)),
+				new Vector3((one_minus_cos * normalized_dir.y * normalized_dir.x) - (sin * normalized_dir.z), (one_minus_cos * normalized_dir.y * normalized_dir.y) + cos, (one_minus_cos * normalized_dir.y * normalized_dir.z) + (sin * normalized_dir.x)),
+				new Vector3((one_minus_cos * normalized_dir.z * normalized_dir.x) + (sin * normalized_dir.y), (one_minus_cos * normalized_dir.z * normalized_dir.y) - (sin * normalized_dir.x), (one_minus_cos * normalized_dir.z * normalized_dir.z) + cos));
 
 				// Multiplies by R on the right (this*R), so the direction is read in local axes.
 				// rot_matrix_cs has a zero offset, so the position stays the same.

@@ -438,21 +438,21 @@ namespace SyleVo
                     St.SpeedVect = Vector2.zero;
                 }
 
-                Vector2 speed_perp = new Vector2(0.0f, 0.0f);
+                Vector2 relative_speed = new Vector2(0.0f, 0.0f);
 
                 if (HitInfo.rigidbody != null)
                 {
-                    speed_perp = HitInfo.rigidbody.GetPointVelocity(HitInfo.point);
+                    relative_speed = HitInfo.rigidbody.GetPointVelocity(HitInfo.point);
                 }
 
                 // The contact speed is taken relative to the ground body so the wheel grips moving
                 // platforms.
-                speed_perp = St.SpeedVect - speed_perp;
+                relative_speed = St.SpeedVect - relative_speed;
 
                 LocalForceCS.SetPosition(HitInfo.point);
                 LocalForceCS.SetOrientationY(HitInfo.normal);
 
-                Patch2BodyV = LocalForceCS.VectorFromGlobalToLocal(speed_perp);
+                Patch2BodyV = LocalForceCS.VectorFromGlobalToLocal(relative_speed);
                 // With a negative x scale the wheel is mirrored, so the longitudinal axis is
                 // flipped here and flipped back when the force is applied.
                 Patch2BodyV.Set(Patch2BodyV.x * fScale, Patch2BodyV.y);

@@ -20,16 +20,16 @@ namespace MagicTrols
         {
             // The edge detector returns 1 only on the step where the input goes from not positive
             // to positive.
-            int temp_input = RED.UpdateAndReturnValueI(input);
+            int rising_edge = RED.UpdateAndReturnValueI(input);
 
             if (CurrentValue == 0)
             {
-                if (temp_input >= 1)
+                if (rising_edge >= 1)
                     CurrentValue = 1;
             }
             else
             {
-                if (temp_input >= 1)
+                if (rising_edge >= 1)
                     CurrentValue = 0;
             }
 
